@@ -134,9 +134,10 @@ namespace UnityEngine
                 if ((layerMask & 1 << box.gameObject.layer) == 0 || box.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
                 float enter = 0, exit = float.MaxValue;
                 bool inside = true;
+                Vector3 center = box.transform.position, half = box.half;
                 for (int i = 0; i < 3; i++)
                 {
-                    float low = box.transform.position[i] - box.half[i] - origin[i], high = low + 2 * box.half[i];
+                    float low = center[i] - half[i] - origin[i], high = low + 2 * half[i];
                     inside &= low < 0 && high > 0;
                     if (direction[i] == 0)
                     {
