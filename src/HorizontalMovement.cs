@@ -22,9 +22,9 @@ public class HorizontalMovement : MonoBehaviour
 
     private void FixedUpdate() {
         if (left) {
-            rb.velocity = Vector3.left * (speed);
+            rb.velocity = Vector3.left * speed;
         } else {
-            rb.velocity = Vector3.right * (speed);
+            rb.velocity = Vector3.right * speed;
         }
     }
 
